@@ -1,0 +1,7 @@
+namespace xm_Bluetooth
+{
+  public  class ObjectTypeHelper
+    {
+        
+    }
+}
