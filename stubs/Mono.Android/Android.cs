@@ -187,9 +187,12 @@ namespace Android.Content.Res
             ids.GetNestedType(type).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == id)?.Name
             ?? throw new NotFoundException($"Resource ID #0x{id:x}");
 
-        static string File(string folder, string name) =>
-            Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", folder), name + ".*").FirstOrDefault()
-            ?? throw new NotFoundException($"No file Resources/{folder}/{name}");
+        static string File(string folder, string name)
+        {
+            string dir = Path.Combine(AppContext.BaseDirectory, "Resources", folder);
+            return (Directory.Exists(dir) ? Directory.GetFiles(dir, name + ".*").FirstOrDefault() : null)
+                ?? throw new NotFoundException($"No file Resources/{folder}/{name}");
+        }
 
         public string GetString(int id)
         {
