@@ -29,9 +29,9 @@ void Show(View view)
         View row = list.Adapter.GetView(i, null, list);
         Console.WriteLine($"row {i}: {Text(row, Resource.Id.listname)} | {Text(row, Resource.Id.listadd)}");
     }
-    if (view is TextView && view.Id != 0)
+    if (view is TextView text && view.Id != 0)
     {
-        Console.WriteLine($"{typeof(Resource.Id).GetFields().First(f => (int)f.GetValue(null) == view.Id).Name}: {Text(view, view.Id)}");
+        Console.WriteLine($"{typeof(Resource.Id).GetFields().First(f => (int)f.GetValue(null) == view.Id).Name}: {text.Text}");
     }
 }
 
