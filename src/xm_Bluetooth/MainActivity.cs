@@ -77,6 +77,11 @@ namespace xm_Bluetooth
 
             btncon.Click += delegate
             {
+                if (bluetoothAdapter == null)
+                {
+                    Toast.MakeText(this, GetString(Resource.String.noblue), ToastLength.Long).Show();
+                    return;
+                }
                 if (socket != null && socket.IsConnected)
                 {
                     socket.Close();
@@ -152,7 +157,6 @@ namespace xm_Bluetooth
                             byte[] cmd = System.Text.Encoding.Default.GetBytes(content);
                             outputStream.Write(cmd, 0, cmd.Length);
                             outputStream.Flush();
-                            outputStream.Close();
                         }
                         else
                         {

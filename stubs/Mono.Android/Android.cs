@@ -1,7 +1,5 @@
-// Stand-in for the Android platform (Mono.Android) and for the Bluetooth printer, the device: only what the
-// app and its host call. Layouts and strings come from the app's own files beside it, by the names that its
-// Resource class gives the ids; toasts, activities started, dialogs and what a printer receives go to
-// standard output. The host's part sets up the phone's Bluetooth adapter and its paired printers.
+// Stand-in for the Android platform (Mono.Android) and the Bluetooth printer: only what the app and its host
+// call. It reads the app's own layouts and strings; toasts, activities, dialogs and prints go to standard output.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -93,8 +91,6 @@ namespace Android.App
 
     public enum Result
     {
-        Canceled = 0,
-        Ok = -1
     }
 
     public class Activity : Context

@@ -95,6 +95,9 @@ namespace xm_Bluetooth.Tests
             Tap(Resource.Id.btncon);
             Assert.Equal("dialog: Device\n", Output);
             Assert.Equal(new[] { "Printer A | " + Address }, Rows());
+            Start(null);
+            Tap(Resource.Id.btncon);
+            Assert.EndsWith("Device\ntoast: This phone has no Bluetooth\ntoast: This phone has no Bluetooth\n", Output);
         }
 
         [Fact]
@@ -126,6 +129,7 @@ namespace xm_Bluetooth.Tests
         {
             Start();
             Connect();
+            Print("  Hello printer ");
             Print("  Hello printer ");
             Assert.Equal($"printer {Address} received: Hello printer\\r\\n\\n\n", Output);
         }
