@@ -220,7 +220,7 @@ namespace xm_Bluetooth
         protected override void OnPause()
         {
             base.OnPause();
-            if (socket != null && socket.IsConnected != false)
+            if (socket != null && socket.IsConnected)
             {
                 socket.Close();
             }
@@ -231,7 +231,7 @@ namespace xm_Bluetooth
     {
         public static T Cast<T>(this Java.Lang.Object obj) where T : class
         {
-            var propertyInfo = ((object)obj).GetType().GetProperty("Instance");
+            var propertyInfo = obj.GetType().GetProperty("Instance");
             return propertyInfo == null ? null : propertyInfo.GetValue(obj, null) as T;
         }
 
