@@ -169,7 +169,7 @@ namespace xm_Bluetooth
                         return;
                     }
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
 
                     Toast.MakeText(this, "Error", ToastLength.Short).Show();
@@ -207,7 +207,7 @@ namespace xm_Bluetooth
 
                 }
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 Toast.MakeText(this, "Error", ToastLength.Short).Show();
             }
