@@ -97,12 +97,12 @@ namespace xm_Bluetooth
                     Resource.Id.listView1);
                 Button scanbtn = view.FindViewById<Button>(
                     Resource.Id.btnScan);
-                List<BluetoothDevice> device = new List<BluetoothDevice>(bluetoothAdapter.BondedDevices);
+                List<BluetoothDevice> devices = new List<BluetoothDevice>(bluetoothAdapter.BondedDevices);
 
                 var datalist = new List<IDictionary<String, Object>>();
-                for (int i = 0; i < device.Count; i++)
+                for (int i = 0; i < devices.Count; i++)
                 {
-                    BluetoothDevice d = device[i];
+                    BluetoothDevice d = devices[i];
                     IDictionary<String, Object> item = new JavaDictionary<String, Object>();
                     item["name"] = d.Name;
                     item["add"] = d.Address;
@@ -188,14 +188,14 @@ namespace xm_Bluetooth
             try
             {
                 View row = e.View;
-                string content = row.FindViewById<TextView>(
+                string address = row.FindViewById<TextView>(
                     Resource.Id.listadd).Text;
                 //比对Mac地址
-                List<BluetoothDevice> device = new List<BluetoothDevice>(bluetoothAdapter.BondedDevices);
-                for (int i = 0; i < device.Count; i++)
+                List<BluetoothDevice> devices = new List<BluetoothDevice>(bluetoothAdapter.BondedDevices);
+                for (int i = 0; i < devices.Count; i++)
                 {
-                    this.device = device[i];
-                    if (this.device.Address == content)
+                    this.device = devices[i];
+                    if (this.device.Address == address)
                     {
                         socket = this.device.CreateRfcommSocketToServiceRecord(MY_UUID_SECURE);
 
